@@ -33,7 +33,8 @@ public class SoundMap
 		BrakeStart,						// briefly between getting in contact and before brake engages
 		BrakeLoop,						// loop of speed dropping
 		NoMusic,
-		MusicLost
+		MusicLost,
+		MusicNone						// no music track playing
 	}
 
 	private static bool hasBeenInit; //= false
