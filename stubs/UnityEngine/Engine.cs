@@ -283,7 +283,7 @@ namespace UnityEngine
 			foreach (Routine r in owner.routines.ToArray())
 			{
 				if (!owner.routines.Contains(r) || r.frame >= frameCount) continue;
-				bool ready = r.wait is WaitForSeconds w ? Time.time - r.since >= w.seconds
+				bool ready = r.wait is WaitForSeconds w ? Time.time - r.since >= w.seconds - 1e-5f
 					: r.wait is WWW www ? www.isDone
 					: true;
 				if (ready) Step(owner, r);
