@@ -7,15 +7,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class JobTests : IDisposable
+public class JobTests : GameTest
 {
-	static Gameplay G => Gameplay.Instance;
-
-	public void Dispose()
-	{
-		RemoteServer.Body = null;
-	}
-
 	static string Settings(int value) =>
 		"<?xml version=\"1.0\"?><RemoteVariablesContainer><RemoteVariable><RemoteVariableXML><variables1>" + value +
 		"</variables1></RemoteVariableXML></RemoteVariable></RemoteVariablesContainer>";
@@ -130,7 +123,7 @@ public class JobTests : IDisposable
 
 	[Theory] // job 7
 	[InlineData(0f, "Small_Bomb", "")]
-	[InlineData(30f, "Large_Bomb", "LARGE BOMB")]
+	[InlineData(18.5f, "Large_Bomb", "LARGE BOMB")]
 	[InlineData(50f, "Mega_Bomb", "MEGA BOMB")]
 	public void Pickup_StopNearTheTopPicksTheBombByBrakingSpeed_AndRestartsTheFuse(float blastSpeed, string bomb, string feedback)
 	{

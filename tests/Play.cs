@@ -50,6 +50,14 @@ public static class RemoteServer
 	}
 }
 
+/// <summary>A test of the game; the remote settings server goes back to answering 502 after each.</summary>
+public abstract class GameTest : IDisposable
+{
+	protected static Gameplay G => Gameplay.Instance;
+
+	public void Dispose() => RemoteServer.Body = null;
+}
+
 /// <summary>One launch of the game, as a player starts it; Restart quits and launches again on the same saved data.</summary>
 public sealed class Play
 {

@@ -6,15 +6,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class RuleTests : IDisposable
+public class RuleTests : GameTest
 {
-	static Gameplay G => Gameplay.Instance;
-
-	public void Dispose()
-	{
-		RemoteServer.Body = null;
-	}
-
 	[Fact]
 	public void RemoteSettings_ADownloadWithADtdIsRefused_AndAfterTenSecondsTheLocalCopyIsUsed()
 	{
