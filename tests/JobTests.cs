@@ -99,7 +99,7 @@ public class JobTests : GameTest
 	{
 		Play p = new Play(Play.SeenTutorial).StartRun();
 		float tunnel = G.mTunnelDepth;
-		p.BrakeToStopAt(tunnel + 1);
+		p.BrakeToStopAt(tunnel + 0.5f);
 		float bomb = G.mElevDepthCurrent;
 		Assert.True(G.mArtExplosive.activeSelf);
 		p.Run("wait 0.4");

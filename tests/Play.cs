@@ -136,7 +136,8 @@ public sealed class Play
 
 	/// <summary>
 	/// Lets the elevator go, then holds the brake (Space) from the frame where it will come to rest at the
-	/// target depth, and releases it once it stops. A target past the bottom lands on it.
+	/// target depth, and releases it once it stops. A target just past the bottom lands on it, softly; the
+	/// depth is read in whole frames, so the stop may be half a metre off.
 	/// </summary>
 	public void BrakeToStopAt(float depth)
 	{
@@ -151,7 +152,7 @@ public sealed class Play
 	/// <summary>Lands on the bottom, which drops the bomb, and waits for the blast.</summary>
 	public void Blast()
 	{
-		BrakeToStopAt(G.mTunnelDepth + 1);
+		BrakeToStopAt(G.mTunnelDepth + 0.5f);
 		Until(() => !G.mArtExplosive.activeSelf);
 	}
 
