@@ -47,13 +47,13 @@ namespace UnityEngine
 
 	public sealed class BoxCollider : Collider
 	{
-		public Vector3 center = Vector3.zero, size = Vector3.one;
+		public Vector3 size = Vector3.one;
 
 		/// <summary>Where the ray enters this box, in world units along the ray, or -1.</summary>
 		internal float Hit(Ray ray)
 		{
-			Vector3 o = transform.InverseTransformPoint(ray.origin) - center;
-			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
+			Vector3 o = transform.InverseTransformPoint(ray.origin);
+			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
 			float enter = 0f, exit = float.MaxValue;
 			float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, half = { size.x / 2, size.y / 2, size.z / 2 };
 			for (int i = 0; i < 3; i++)
@@ -80,7 +80,7 @@ namespace UnityEngine
 				if (t >= 0f && t < best)
 				{
 					best = t;
-					hitInfo = new RaycastHit { collider = box, distance = t };
+					hitInfo = new RaycastHit { collider = box };
 				}
 			}
 			return best < float.MaxValue;

@@ -24,8 +24,6 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !IsNull(o);
-		public override bool Equals(object o) => o is Object other ? this == other : o == null && IsNull(this);
-		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		/// <summary>Takes effect at the end of the frame.</summary>

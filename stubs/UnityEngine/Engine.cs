@@ -138,11 +138,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>A script's exception is logged and the frame goes on, as in the player.</summary>
-		internal static object Call(object target, MethodInfo method, object[] args)
+		internal static void Call(object target, MethodInfo method, object[] args)
 		{
-			try { return method.Invoke(target, args); }
+			try { method.Invoke(target, args); }
 			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
-			return null;
 		}
 
 		// ----- life cycle -----
