@@ -161,14 +161,10 @@ namespace UnityEngine
 					if (c is MonoBehaviour b) Message(b, "Awake");
 				}
 				if (live == c.enabledNow || c.destroyed || live != IsLive(c)) continue;
-				c.enabledNow = live;
-				if (live) c.OnEngineEnable();
-				if (c is MonoBehaviour mb)
-				{
-					if (!live) mb.routines.Clear();
-					MethodInfo m = FindMethod(mb.GetType(), live ? "OnEnable" : "OnDisable", 0);
-					if (m != null) Call(mb, m, null);
-				}
+				if (!live) { Disable(c); continue; }
+				c.enabledNow = true;
+				c.OnEngineEnable();
+				if (c is MonoBehaviour mb) Message(mb, "OnEnable");
 			}
 			foreach (Transform child in go.transform.children.ToArray()) Refresh(child.gameObject);
 		}
@@ -205,16 +201,15 @@ namespace UnityEngine
 			sObjects.Remove(go);
 		}
 
+		/// <summary>Sends OnDisable; coroutines stop when the object goes inactive, not when a script is disabled.</summary>
 		static void Disable(Component c)
 		{
 			if (!c.enabledNow) return;
 			c.enabledNow = false;
-			if (c is MonoBehaviour b)
-			{
-				b.routines.Clear();
-				MethodInfo m = FindMethod(b.GetType(), "OnDisable", 0);
-				if (m != null) Call(b, m, null);
-			}
+			if (!(c is MonoBehaviour b)) return;
+			if (!b.gameObject.activeInHierarchy) b.routines.Clear();
+			MethodInfo m = FindMethod(b.GetType(), "OnDisable", 0);
+			if (m != null) Call(b, m, null);
 		}
 
 		internal static void Keep(Object target)
