@@ -55,9 +55,9 @@ public static class Scenes
 	static SpriteRenderer Art(GameObject parent, string name, float x = 0, float y = 0, bool active = true) =>
 		Child(parent, name, x, y, 0, active).AddComponent<SpriteRenderer>();
 
-	static GameObject Body(GameObject go, bool kinematic = true)
+	static GameObject Body(GameObject go)
 	{
-		go.AddComponent<Rigidbody2D>().isKinematic = kinematic;
+		go.AddComponent<Rigidbody2D>().isKinematic = true;
 		return go;
 	}
 

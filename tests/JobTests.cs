@@ -112,13 +112,8 @@ public class JobTests : GameTest
 		Assert.True(G.mElevSpeedCurrent > 0.4f * tunnel);
 		Assert.Equal("DEPTH " + Mathf.CeilToInt(G.mTunnelDepth * 3), G.mLabelDepth.text);
 		Assert.Contains("FeedbackDepth (240,170) \"+" + Mathf.RoundToInt(gain * 3) + "\"", p.Shown());
-		Assert.Equal(Mathf.CeilToInt((G.mTunnelDepth + 14) / 12.7f), Children(G.mArtGroundHolder).Count(c => c.name.StartsWith("GroundTile")));
-		Assert.Contains(Children(G.mArtGroundHolder).Select(c => c.GetComponent<TunnelMask>()).Where(m => m != null), m => m.mMask[2].transform.localScale.x > 2f);
-	}
-
-	static IEnumerable<GameObject> Children(GameObject parent)
-	{
-		for (int i = 0; i < parent.transform.childCount; i++) yield return parent.transform.GetChild(i).gameObject;
+		Assert.Equal(Mathf.CeilToInt((G.mTunnelDepth + 14) / 12.7f), Play.Children(G.mArtGroundHolder).Count(c => c.name.StartsWith("GroundTile")));
+		Assert.Contains(Play.Children(G.mArtGroundHolder).Select(c => c.GetComponent<TunnelMask>()).Where(m => m != null), m => m.mMask[2].transform.localScale.x > 2f);
 	}
 
 	[Theory] // job 7
@@ -204,7 +199,7 @@ public class JobTests : GameTest
 		Assert.Contains("TextMinersKilled (390,615) \"4\"", shown);
 		Assert.Contains("\"0 of 16 / Hard Hats / Collected\"", shown);
 		Assert.Contains("TextDepth (258,95) \"110\"", shown);
-		ArtifactDisplayOnSummary[] rows = Children(G.mArtArtifactCollection.ArtifactGroupHolder).Select(r => r.GetComponent<ArtifactDisplayOnSummary>()).ToArray();
+		ArtifactDisplayOnSummary[] rows = Play.Children(G.mArtArtifactCollection.ArtifactGroupHolder).Select(r => r.GetComponent<ArtifactDisplayOnSummary>()).ToArray();
 		Assert.Equal(16, rows.Length);
 		Assert.Equal(UIWidget.Pivot.Left, rows[0].TextDepth.pivot);
 		Assert.Equal(UIWidget.Pivot.Right, rows[1].TextDepth.pivot);
@@ -377,7 +372,7 @@ public class JobTests : GameTest
 		Assert.True(G.mElevSpeedCurrent < -1);
 
 		p.Blast();
-		GameObject explosion = Children(G.mArtGroundHolder).Single(c => c.name == "ExplosionInTunnel");
+		GameObject explosion = Play.Children(G.mArtGroundHolder).Single(c => c.name == "ExplosionInTunnel");
 		p.Run("wait 0.9");
 		Assert.True(explosion == null);
 	}

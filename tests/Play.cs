@@ -124,6 +124,11 @@ public sealed class Play
 
 	public int Mark => Output.ToString().Length;
 
+	public static IEnumerable<GameObject> Children(GameObject parent)
+	{
+		for (int i = 0; i < parent.transform.childCount; i++) yield return parent.transform.GetChild(i).gameObject;
+	}
+
 	public static T Find<T>() where T : UnityEngine.Object => (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 
 	/// <summary>From the title, with the tutorial seen: a tap, and the camera's tween starts the run.</summary>

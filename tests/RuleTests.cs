@@ -67,7 +67,7 @@ public class RuleTests : GameTest
 		p.Until(() => !G.mElevIsInPlay);
 		Assert.Contains("ea=EndGame_CrashTop", p.Output.ToString());
 		Assert.Equal(0.2f, Time.timeScale, 3);
-		Assert.All(Enumerable.Range(0, G.mArtShack.transform.childCount), i => Assert.False(G.mArtShack.transform.GetChild(i).rigidbody2D.isKinematic));
+		Assert.All(Play.Children(G.mArtShack), part => Assert.False(part.rigidbody2D.isKinematic));
 		p.Until(() => PlayerPrefs.GetInt("MaxHeightReached") > 0, 600);
 		Assert.Contains("kongregate.stats.submit(\"MaxHeight\", " + PlayerPrefs.GetInt("MaxHeightReached") + ")", p.Output.ToString());
 		Assert.Equal(1f, Time.timeScale);
