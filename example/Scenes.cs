@@ -403,15 +403,15 @@ public static class Scenes
 		foreach (FieldInfo option in typeof(Gameplay).GetFields(BindingFlags.Public | BindingFlags.Instance)
 			.Where(f => f.Name.StartsWith("OPTION_") && f.FieldType == typeof(bool)))
 		{
-			GameObject box = Button(panel, "Option " + option.Name, -100, 320 - 36 * options.Count, 260, 32, 0, false);
+			GameObject box = Button(panel, "Option " + option.Name, -120, 190 - 36 * options.Count, 200, 32, 0, false);
 			box.AddComponent<UILabel>().text = option.Name;
 			UI_CheckBoxToggle toggle = box.AddComponent<UI_CheckBoxToggle>();
 			toggle.mBooleanTarget = gameplay;
 			toggle.mBooleanNameToChange = option.Name;
-			toggle.mArtCheck = Sprite(box, "Check", -140, 0);
+			toggle.mArtCheck = Sprite(box, "Check", -110, 0);
 			options.Add(box);
 		}
-		GameObject clear = Button(panel, "ButtonClearSavedData", -100, 320 - 36 * options.Count, 260, 32, 0, false);
+		GameObject clear = Button(panel, "ButtonClearSavedData", -120, 190 - 36 * options.Count, 200, 32, 0, false);
 		clear.AddComponent<UILabel>().text = "CLEAR SAVED DATA";
 		Tap(clear, gameplayGo, "OnClearSavedData");
 		options.Add(clear);

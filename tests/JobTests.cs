@@ -251,7 +251,7 @@ public class JobTests : GameTest
 	{
 		Play p = ToGameOverWithOptions(() => { Play.SeenTutorial(); PlayerPrefs.SetInt("TimesDied", 9); });
 		Assert.Equal(10, Gameplay.mStatMinersKilled);
-		p.Run("press 140 356", "release");
+		p.Run("press 120 226", "release");
 		Assert.Equal(0, Gameplay.mStatMinersKilled);
 		Assert.Equal(0, Gameplay.mStatMaxTunnelDepth);
 		Assert.Equal(0, PlayerPrefs.GetInt("HasSeenTutorial"));
@@ -260,18 +260,31 @@ public class JobTests : GameTest
 	}
 
 	[Fact] // job 14
-	public void Options_ShowOnTheGameOverPanel_AndEachCheckboxFlipsItsGameplayBool()
+	public void Options_EachCheckboxAtItsShownPointFlipsOnlyItsBool_AndTheFullScreenTapStaysFree()
 	{
 		Play p = ToGameOverWithOptions(Play.SeenTutorial);
-		string shown = p.Shown();
-		Assert.Equal(10, shown.Split('\n').Count(l => l.Contains("Option OPTION_") || l.Contains("ButtonClearSavedData")));
-		UI_CheckBoxToggle toggle = Play.Find<UIManager>().cheatOptions[7].GetComponent<UI_CheckBoxToggle>();
-		Assert.Equal("OPTION_TOGGLE_BRAKE", toggle.mBooleanNameToChange);
-		Assert.False(G.OPTION_TOGGLE_BRAKE);
-		Assert.False(toggle.mArtCheck.activeSelf);
-		p.Run("press 140 428", "release");
-		Assert.True(G.OPTION_TOGGLE_BRAKE);
-		Assert.True(toggle.mArtCheck.activeSelf);
+		UI_CheckBoxToggle[] toggles = Play.Find<UIManager>().cheatOptions.Select(o => o.GetComponent<UI_CheckBoxToggle>()).Where(t => t != null).ToArray();
+		Assert.Equal(9, toggles.Length);
+		bool[] Values() => toggles.Select(t => (bool)typeof(Gameplay).GetField(t.mBooleanNameToChange).GetValue(G)).ToArray();
+		string Row(string shown, string name) => shown.Substring(shown.IndexOf("  Option " + name + " ("));
+		for (int i = 0; i < toggles.Length; i++)
+		{
+			string point = Row(p.Shown(), toggles[i].mBooleanNameToChange).Split('(', ')')[1].Replace(',', ' ');
+			bool[] before = Values();
+			int mark = p.Mark;
+			p.Run("press " + point, "release");
+			Assert.All(p.Since(mark).Split('\n', StringSplitOptions.RemoveEmptyEntries), l => Assert.StartsWith("> ", l));
+			bool[] after = Values();
+			for (int j = 0; j < toggles.Length; j++) Assert.Equal(j == i ? !before[j] : before[j], after[j]);
+			string row = Row(p.Shown(), toggles[i].mBooleanNameToChange);
+			Assert.Equal(after[i], row.Substring(row.IndexOf('\n') + 1).StartsWith("  Check"));
+		}
+
+		int killed = Gameplay.mStatMinersKilled, start = p.Mark;
+		p.Run("press 240 360", "release");
+		p.Until(() => p.Since(start).Contains("PlayGame+-+START"), 600);
+		Assert.DoesNotContain("OnClearSavedData", p.Since(start));
+		Assert.Equal(killed, Gameplay.mStatMinersKilled);
 	}
 
 	[Fact] // job 15
