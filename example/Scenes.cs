@@ -400,10 +400,11 @@ public static class Scenes
 		Label(googlePlay, "GooglePlayText", "AVAILABLE ON ANDROID", 0, 0);
 		Tap(googlePlay, store, "OpenGooglePlayStore");
 		List<GameObject> options = new List<GameObject>();
+		GameObject OptionRow(string name) => Button(panel, name, -120, 190 - 36 * options.Count, 200, 32, 0, false);
 		foreach (FieldInfo option in typeof(Gameplay).GetFields(BindingFlags.Public | BindingFlags.Instance)
 			.Where(f => f.Name.StartsWith("OPTION_") && f.FieldType == typeof(bool)))
 		{
-			GameObject box = Button(panel, "Option " + option.Name, -120, 190 - 36 * options.Count, 200, 32, 0, false);
+			GameObject box = OptionRow("Option " + option.Name);
 			box.AddComponent<UILabel>().text = option.Name;
 			UI_CheckBoxToggle toggle = box.AddComponent<UI_CheckBoxToggle>();
 			toggle.mBooleanTarget = gameplay;
@@ -411,7 +412,7 @@ public static class Scenes
 			toggle.mArtCheck = Sprite(box, "Check", -110, 0);
 			options.Add(box);
 		}
-		GameObject clear = Button(panel, "ButtonClearSavedData", -120, 190 - 36 * options.Count, 200, 32, 0, false);
+		GameObject clear = OptionRow("ButtonClearSavedData");
 		clear.AddComponent<UILabel>().text = "CLEAR SAVED DATA";
 		Tap(clear, gameplayGo, "OnClearSavedData");
 		options.Add(clear);
