@@ -156,9 +156,7 @@ public class JobTests : GameTest
 	[Fact] // job 9
 	public void GameOver_ShowsDepthAndBest_AndTheNextTapStartsANewRun()
 	{
-		Play p = new Play(Play.SeenTutorial).StartRun();
-		p.Until(() => !G.mElevIsInPlay);
-		p.Run("wait 2.2");
+		Play p = new Play(Play.SeenTutorial).ToGameOver();
 		string shown = p.Shown();
 		Assert.Contains("\"DEPTH 100\"", shown);
 		Assert.Contains("LabelEndBest (240,440) \"NEW BEST!\"", shown);
@@ -239,11 +237,9 @@ public class JobTests : GameTest
 	/// <summary>Dies at the bottom and waits for the game over panel, with the A/B options on.</summary>
 	static Play ToGameOverWithOptions(Action seed)
 	{
-		Play p = new Play(seed).StartRun();
+		Play p = new Play(seed);
 		Gameplay.OPTION_DISPLAY_A_B_OPTIONS = true;
-		p.Until(() => !G.mElevIsInPlay);
-		p.Run("wait 2.2");
-		return p;
+		return p.ToGameOver();
 	}
 
 	[Fact] // job 13
@@ -274,10 +270,9 @@ public class JobTests : GameTest
 			int mark = p.Mark;
 			p.Run("press " + point, "release");
 			Assert.All(p.Since(mark).Split('\n', StringSplitOptions.RemoveEmptyEntries), l => Assert.StartsWith("> ", l));
-			bool[] after = Values();
-			for (int j = 0; j < toggles.Length; j++) Assert.Equal(j == i ? !before[j] : before[j], after[j]);
+			Assert.Equal(before.Select((value, j) => j == i ? !value : value), Values());
 			string row = Row(p.Shown(), toggles[i].mBooleanNameToChange);
-			Assert.Equal(after[i], row.Substring(row.IndexOf('\n') + 1).StartsWith("  Check"));
+			Assert.Equal(!before[i], row.Substring(row.IndexOf('\n') + 1).StartsWith("  Check"));
 		}
 
 		int killed = Gameplay.mStatMinersKilled, start = p.Mark;
@@ -290,9 +285,7 @@ public class JobTests : GameTest
 	[Fact] // job 15
 	public void StoreButtons_TrackTheClickAndOpenTheStoreFromTheHostPage()
 	{
-		Play p = new Play(Play.SeenTutorial).StartRun();
-		p.Until(() => !G.mElevIsInPlay);
-		p.Run("wait 2.2");
+		Play p = new Play(Play.SeenTutorial).ToGameOver();
 		int mark = p.Mark;
 		p.Run("press 130 160", "release", "press 350 160", "release");
 		string output = p.Since(mark);

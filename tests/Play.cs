@@ -114,9 +114,9 @@ public sealed class Play
 	/// <summary>What `show` prints now.</summary>
 	public string Shown()
 	{
-		int start = Output.ToString().Length;
+		int mark = Mark;
 		Run("show");
-		return Output.ToString().Substring(start);
+		return Since(mark);
 	}
 
 	/// <summary>The output written since the mark.</summary>
@@ -136,6 +136,15 @@ public sealed class Play
 	{
 		Run("press 240 360", "release");
 		Until(() => G.mElevIsInPlay);
+		return this;
+	}
+
+	/// <summary>A run that crashes at the bottom, and the wait until the game over panel has slid in.</summary>
+	public Play ToGameOver()
+	{
+		StartRun();
+		Until(() => !G.mElevIsInPlay);
+		Run("wait 2.2");
 		return this;
 	}
 

@@ -99,9 +99,7 @@ public class RuleTests : GameTest
 		Play p = new Play(Play.SeenTutorial);
 		for (int i = 0; i < 3; i++)
 		{
-			p.StartRun();
-			p.Until(() => !G.mElevIsInPlay);
-			p.Run("wait 2.2");
+			p.ToGameOver();
 			Assert.Equal(i == 2, p.Shown().Contains("RemindBrakeDown"));
 		}
 	}
