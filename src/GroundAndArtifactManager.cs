@@ -307,6 +307,7 @@ public class GroundAndArtifactManager : MonoBehaviour
       if ( Gameplay.Instance.OPTION_COLLECT_EVERYTHING )
       {
         newArtifact.mIsCollectible = true;
+        numCollectibles++;
       }
       else if ( skipList.Count > 0 && skipList[0] <= newArtifact.mDepth )
       {
@@ -346,8 +347,8 @@ public class GroundAndArtifactManager : MonoBehaviour
 
       numCollectibles++;
     }
-    // numCollectibles starts at 1, so subtracting 1 gives the count of hard hats actually added.
-    // Example: 16 skip depths give 16.
+    // numCollectibles starts at 1, so subtracting 1 gives the count of collectible entries: the hard
+    // hats, or every entry with the collect-everything option. Example: 16 skip depths give 16.
     mNumberArtifactsCollectible = numCollectibles - 1;
     mNumberArtifactsCollected = 0;
   }

@@ -134,6 +134,7 @@ public class RuleTests : GameTest
 		G.OPTION_COLLECT_EVERYTHING = true;
 		manager.DefineCollectibleArtifacts();
 		Assert.All(manager.GetFullArtifactList(), a => Assert.True(a.mIsCollectible));
+		Assert.Equal(manager.GetFullArtifactList().Count, manager.GetNumberOfCollectibleArtifacts());
 	}
 
 	[Fact]
