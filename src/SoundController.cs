@@ -491,14 +491,15 @@ public class SoundController
 		
 		while(needToLoopFor1 || needToLoopFor2)
 		{
-			// Waits roughly one frame per step; each step adds rate times deltaTime.
+			// Waits roughly one frame per step; each step moves rate times deltaTime toward the
+			// target, never past it.
 			yield return new WaitForSeconds(Time.deltaTime);
 			
 			// Within 0.03 of the target the volume snaps to it, because a fixed step rarely lands
 			// exactly on the target.
 			if(Mathf.Abs(mSourceMusic1.volume - mMusicVolumeDest1) > .03f)
 			{
-				mSourceMusic1.volume += (mMusicChangePerSecond1 * Time.deltaTime);
+				mSourceMusic1.volume = Mathf.MoveTowards(mSourceMusic1.volume, mMusicVolumeDest1, Mathf.Abs(mMusicChangePerSecond1) * Time.deltaTime);
 
 				needToLoopFor1 = true;
 			}
@@ -511,7 +512,7 @@ public class SoundController
 
 			if(Mathf.Abs(mSourceMusic2.volume - mMusicVolumeDest2) > .03f)
 			{
-				mSourceMusic2.volume += (mMusicChangePerSecond2 * Time.deltaTime);
+				mSourceMusic2.volume = Mathf.MoveTowards(mSourceMusic2.volume, mMusicVolumeDest2, Mathf.Abs(mMusicChangePerSecond2) * Time.deltaTime);
 
 				needToLoopFor2 = true;
 			}

@@ -177,9 +177,11 @@ public class RuleTests : GameTest
 		SoundController.IsMuteMusic = true;
 		p.Run("wait 1");
 		Assert.Contains("Audio AudioSourceMusic1: stop MusicLoop2", p.Since(mark));
+		SoundMap.getSoundObject(SoundMap.SoundID.MusicLost).DurationMusicFadeInThis = 0.075f;
 		SoundController.IsMuteMusic = false;
 		p.Run("wait 0.5");
 		Assert.Contains("Audio AudioSourceMusic1: play MusicLoop2 (loop)", p.Since(mark));
+		Assert.Equal(0.4f, ((AudioSource)typeof(SoundController).GetField("mSourceMusic1", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).volume, 3);
 		Assert.False(SoundController.IsMuteSfx);
 
 		SoundController.VolumeMusic = 0.5f;
