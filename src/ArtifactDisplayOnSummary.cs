@@ -29,6 +29,10 @@ public class ArtifactDisplayOnSummary : MonoBehaviour
         {
             Destroy( this.ArtArtifact );
         }
+        if( this.ArtArtifactUncollected != null )
+        {
+            Destroy( this.ArtArtifactUncollected );
+        }
         this.ArtifactDef = null;
 	}
 

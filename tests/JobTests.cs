@@ -201,6 +201,9 @@ public class JobTests : GameTest
 		Assert.Equal(16, rows.Length);
 		Assert.Equal(UIWidget.Pivot.Left, rows[0].TextDepth.pivot);
 		Assert.Equal(UIWidget.Pivot.Right, rows[1].TextDepth.pivot);
+		rows[0].Dispose();
+		p.Frames(1);
+		Assert.Empty(Play.Children(rows[0].ArtifactHolder));
 
 		Transform panel = G.mArtArtifactCollection.transform;
 		p.Run("press 240 300", "move 240 305", "move 240 310");
