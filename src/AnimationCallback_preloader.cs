@@ -20,6 +20,7 @@ public class AnimationCallback_preloader : MonoBehaviour {
 		// wait for StartGame.
 		if(ReadyToLaunch && !HasCalledLaunch && Application.CanStreamedLevelBeLoaded (1)){
 			Application.LoadLevel (1);
+			HasCalledLaunch = true;
 		}
 	}
 	

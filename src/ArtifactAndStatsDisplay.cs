@@ -70,6 +70,7 @@ public class ArtifactAndStatsDisplay : MonoBehaviour
             {
                 Object.Destroy( this.mBackgroundList[i] );
             }
+            this.mBackgroundList.Clear();
         }
 
         // setup the backgrounds

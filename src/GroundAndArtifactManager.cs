@@ -487,14 +487,13 @@ public class GroundAndArtifactManager : MonoBehaviour
 			// Find Next
       ArtifactDefinition lastUnlockedArtifact = mNextArtifactToUnlock;
 			mNextArtifactToUnlock = null;
+      // Saves _depthMin, the depth the player has reached, rather than the depth of the artifact.
+      PlayerPrefs.SetFloat( Gameplay.KEY_FOR_MAX_UNLOCKED_DEPTH, _depthMin );
 			for( int iArtifact = 0; iArtifact < mArtifactPickups.Count; ++iArtifact )
 			{
         if ( mArtifactPickups[iArtifact].mDepth > lastUnlockedArtifact.mDepth )
 				{
           mNextArtifactToUnlock = mArtifactPickups[iArtifact];
-          // Saves _depthMin, the depth the player has reached, rather than the depth of the
-          // artifact. If no deeper item exists, nothing is saved.
-          PlayerPrefs.SetFloat( Gameplay.KEY_FOR_MAX_UNLOCKED_DEPTH, _depthMin );
           break;
 				}
 			}

@@ -373,7 +373,7 @@ public class SoundController
 						{	
 							FadeAudioLoop(currentMusicSource, 0, linkedSoundGroup.DurationMusicFadeOutOther);
 						}
-						else
+						else if(finalSoundIndex >= 0)
 						{
 							string		soundFile	= linkedSoundGroup.SoundFiles[finalSoundIndex];
 							AudioClip	newClip		= getAudioClip(soundFile);
@@ -454,9 +454,9 @@ public class SoundController
 	static private void FadeAudioLoop(AudioSource _audioSource, float _destinationVolume, float _durationInSeconds)
 	{
 		devTrace("  FadeAudioLoop () :: "+_audioSource);
-		// Sources that are not playing or already at the target are ignored, so a fade-in must be
-		// requested after Play().
-		if(_audioSource != null && _audioSource.isPlaying && _audioSource.volume != _destinationVolume)
+		// Sources that are not playing are ignored, so a fade-in must be requested after Play(). One
+		// already at the target still takes it, which ends a fade toward another volume.
+		if(_audioSource != null && _audioSource.isPlaying)
 		{
 			bool canFade = false;
 			
