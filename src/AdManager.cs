@@ -12,7 +12,7 @@ public class AdManager : MonoBehaviour {
     
 	
 	
-    // '\''\''\'' CHARTBOOST
+    // --- CHARTBOOST
     private static readonly string CHARTBOOST_APP_ID 				= "unexpected_platform";
     private static readonly string CHARTBOOST_APP_SIGNATURE 		= "unexpected_platform";
     
@@ -33,7 +33,7 @@ public class AdManager : MonoBehaviour {
 	
 	
     
-    // '\''\''\'' MONOBEHAVIOUR
+    // --- MONOBEHAVIOUR
     void Awake () {
 		mInstance = this;
 		
@@ -61,7 +61,7 @@ public class AdManager : MonoBehaviour {
 
     
 	
-    // '\''\''\'' PUBLIC
+    // --- PUBLIC
     public bool ShowAdIfReady (System.Action _callback){
         bool success = false;
         
@@ -97,7 +97,7 @@ public class AdManager : MonoBehaviour {
 	
     
     
-    // '\''\''\'' PRIVATE
+    // --- PRIVATE
 	static void devTrace (string _stringToTrace){
 		if(SHOW_TRACES){
 			Debug.Log (_stringToTrace);

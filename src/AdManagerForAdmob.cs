@@ -9,7 +9,7 @@ public class AdManagerForAdmob : MonoBehaviour {
 	
 	
 	
-    // '\''\''\'' ADMOB
+    // --- ADMOB
     private static readonly string ADMOB_PUBLISHER_ID_IOS 			= "YOUR_ADMOB_PUBLISHER_ID";
     private static readonly string ADMOB_PUBLISHER_ID_ANDROID 		= "YOUR_ADMOB_PUBLISHER_ID";
     private static readonly string ADMOB_ADUNIT_ID_IOS				= "YOUR_ADMOB_ADUNIT_ID_IOS";
@@ -17,7 +17,7 @@ public class AdManagerForAdmob : MonoBehaviour {
 	
 	
 	
-    // '\''\''\'' MONOBEHAVIOUR
+    // --- MONOBEHAVIOUR
     void Awake () {
 		mInstance = this;
     }
@@ -33,7 +33,7 @@ public class AdManagerForAdmob : MonoBehaviour {
 	
 	
 	
-	// '\''\''\'' PUBLIC
+	// --- PUBLIC
 	void init (){
 		devTrace ("AdManagerForAdmob.init() :: init and add test devices");
 		
@@ -65,7 +65,7 @@ public class AdManagerForAdmob : MonoBehaviour {
 	
 	
     
-    // '\''\''\'' PRIVATE
+    // --- PRIVATE
 	static void devTrace (string _stringToTrace){
 		if(SHOW_TRACES){
 			Debug.Log (_stringToTrace);

@@ -14,7 +14,7 @@ public class AnalyticsManager : MonoBehaviour {
 	
 	
 	
-	// '\''\''\'' MONOBEHAVIOURS
+	// --- MONOBEHAVIOURS
 	void Awake () {
 		// The first copy survives scene loads. Any later duplicate destroys its whole GameObject,
 		// including its own Analytics component.
@@ -39,7 +39,7 @@ public class AnalyticsManager : MonoBehaviour {
 	
 	
 	
-	// '\''\''\'' PUBLIC STATIC
+	// --- PUBLIC STATIC
 	public static void StartSession  (){
 	}
 	

@@ -26,7 +26,7 @@ public class AnimationCallback_preloader : MonoBehaviour {
 	
 	
 	
-	// '\''\''\'' PUBLIC ()
+	// --- PUBLIC ()
 	public void StartGame (){
 		devTrace ("AnimationCallback_preloader.StartGame()");
 		

@@ -6,7 +6,7 @@ public class AnimationEventCallbacks : MonoBehaviour {
 	
 	
 
-	// '\''\''\'' PUBLIC ()
+	// --- PUBLIC ()
 	public void DestroySelf (){
 		// Called from animation events. It removes the whole GameObject, not only this component.
 		Destroy (this.gameObject);
