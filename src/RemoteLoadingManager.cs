@@ -56,22 +56,22 @@ public class RemoteVariablesContainer {
 		}
 		
 		RemoteLoadingManager.locationLoadedFrom = 0;
-		XmlSerializer stream2 = new XmlSerializer(typeof(RemoteVariablesContainer));
-		Stream reader = new System.IO.MemoryStream(xmlFile.bytes);
-		return stream2.Deserialize (reader) as RemoteVariablesContainer;
+		XmlSerializer resourceSerializer = new XmlSerializer(typeof(RemoteVariablesContainer));
+		Stream resourceStream = new System.IO.MemoryStream(xmlFile.bytes);
+		return resourceSerializer.Deserialize (resourceStream) as RemoteVariablesContainer;
 		
 	}
 	
 	public static RemoteVariablesContainer LoadFromBytes(byte[] bytes)
 	{
-		XmlSerializer stream2 = new XmlSerializer(typeof(RemoteVariablesContainer));
-		Stream reader = new System.IO.MemoryStream(bytes);
+		XmlSerializer serializer = new XmlSerializer(typeof(RemoteVariablesContainer));
+		Stream stream = new System.IO.MemoryStream(bytes);
 		XmlReaderSettings settings = new XmlReaderSettings();
 		// DTDs are refused and no resolver is set, so downloaded XML cannot pull in outside
 		// entities.
 		settings.ProhibitDtd = true;
 		settings.XmlResolver = null;
-		RemoteVariablesContainer result = stream2.Deserialize (XmlReader.Create(reader, settings)) as RemoteVariablesContainer;
+		RemoteVariablesContainer result = serializer.Deserialize (XmlReader.Create(stream, settings)) as RemoteVariablesContainer;
 		// Saves the server copy so that Load can use it later when the network fails.
 		result.Save(Application.persistentDataPath + "/RemoteVariableContainer.xml");
 		return result;
