@@ -47,11 +47,7 @@ public class AnalyticsManager : MonoBehaviour {
 	/// Every event shares one category, with the enum name as action, no label and -1 as value.
 	/// </summary>
 	public static void TrackEvent (EventID _event){
-		string lEvent;
-		
-		lEvent 	= _event.ToString ();
-		
-		Analytics.gua.sendEventHit (GaCategory, lEvent, null, -1);
+		Analytics.gua.sendEventHit (GaCategory, _event.ToString (), null, -1);
 	}
 	
 	public static void TrackEvent (EventID _event, Dictionary<string, string> _parameters){
@@ -75,19 +71,11 @@ public class AnalyticsManager : MonoBehaviour {
 	}
 	
 	public static void TrackTimedEventStart (TimedEventID _event){
-		string lEvent;
-		
-		lEvent 	= _event.ToString () + " - START";
-		
-		Analytics.gua.sendEventHit (GaCategory, lEvent, null, -1);
+		Analytics.gua.sendEventHit (GaCategory, _event.ToString () + " - START", null, -1);
 	}
 	
 	public static void TrackTimedEventStop (TimedEventID _event){
-		string lEvent;
-		
-		lEvent 	= _event.ToString () + " - END";
-		
-		Analytics.gua.sendEventHit (GaCategory, lEvent, null, -1);
+		Analytics.gua.sendEventHit (GaCategory, _event.ToString () + " - END", null, -1);
 	}
 	
 	public static void TrackTimedEventStop (TimedEventID _event, Dictionary<string, string> _parameters){

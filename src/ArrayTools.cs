@@ -249,11 +249,7 @@ public class ArrayTools : UnityEngine.Object
 	/// </summary>
 	public static string joinArray(string[] _thisArray, string _delimiter = ",")
 	{
-		string joinedArray = string.Empty;
-		
-		joinedArray = string.Join(_delimiter, _thisArray);
-		
-		return joinedArray;
+		return string.Join(_delimiter, _thisArray);
 	}
 	
 	public static string joinArray(char[] _thisArray, string _delimiter = ",")
@@ -287,11 +283,7 @@ public class ArrayTools : UnityEngine.Object
 	
 	public static string joinArray(List<string> _thisArray, string _delimiter = ",")
 	{
-		string joinedArray = string.Empty;
-		
-		joinedArray = string.Join(_delimiter, _thisArray.ToArray());
-		
-		return joinedArray;
+		return string.Join(_delimiter, _thisArray.ToArray());
 	}
 	
 	public static string joinArray(List<int> _thisArray, string _delimiter = ",")

@@ -72,7 +72,7 @@ public class ArtifactDefinition
             }
         }
         // create uncollecteds from the 'neutral' prefix
-        this.mArtUncollected =  Resources.Load<GameObject>( "Artifacts/Artifact_D0_PickupNotCollected" );;
+        this.mArtUncollected =  Resources.Load<GameObject>( "Artifacts/Artifact_D0_PickupNotCollected" );
 
         this.mDisplayName = _displayName;
         this.mDepth = _depth;

@@ -575,9 +575,7 @@ public class SoundController
 			
 			// Playing the current id again goes through the same-track branch, which fades the
 			// music out on mute or back in on unmute.
-			SoundMap.SoundID tempMusicTrackToRestart = mCurrentMusicTrackID;
-			
-			playSoundID(tempMusicTrackToRestart);
+			playSoundID(mCurrentMusicTrackID);
 		}
 	}
 
@@ -616,7 +614,7 @@ public class SoundController
 		string keyMute = "sndMute"+_type.ToString();
 		
 		// Stored as 1 or 0; a missing key counts as not muted.
-		return (PlayerPrefs.GetInt(keyMute, 0) == 1) ? true : false;
+		return PlayerPrefs.GetInt(keyMute, 0) == 1;
 	}
 	
 	static private void setIsMute(SoundTypeID _type, bool _isMute)

@@ -75,10 +75,10 @@ public class SoundGroup
 		PlaySoundsInSequence	= false;
 		RelativeVolume		= new float[0];
 		// Music loops by default; MusicSFX stops any playing music by default.
-		Loop			= (SoundType == SoundTypeID.MusicLoop) ? true : false;
+		Loop			= SoundType == SoundTypeID.MusicLoop;
 		DurationMusicFadeInThis = DURATION_AUDIO_FADE_IN;
 		DurationMusicFadeOutOther = DURATION_AUDIO_FADE_OUT;
-		ThisSoundStopsMusic	= (SoundType == SoundTypeID.MusicSFX) ? true : false;
+		ThisSoundStopsMusic	= SoundType == SoundTypeID.MusicSFX;
 	}
 	
 
