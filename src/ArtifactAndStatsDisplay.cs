@@ -80,7 +80,7 @@ public class ArtifactAndStatsDisplay : MonoBehaviour
             GameObject background =  ( GameObject )Instantiate( this.PrefabArtifactBackground );
             background.transform.parent = this.BackgroundHolder.transform;
             Vector3 bgLoc = ArtifactAndStatsDisplay.LOC_BACKGROUND_START +
-                            ( ArtifactAndStatsDisplay.LOC_BACKGROUND_OFFSET * (float)i );
+                            ( ArtifactAndStatsDisplay.LOC_BACKGROUND_OFFSET * i );
             background.transform.localPosition = bgLoc;
 
             this.mBackgroundList.Add( background );
@@ -104,7 +104,7 @@ public class ArtifactAndStatsDisplay : MonoBehaviour
                 artifactGroup = artifact.GetComponent<ArtifactDisplayOnSummary>();
                 artifact.transform.parent = this.ArtifactGroupHolder.transform;
                 Vector3 artifactLoc = ArtifactAndStatsDisplay.LOC_ARTIFACT_START +
-                                      ( ArtifactAndStatsDisplay.LOC_ARTIFACT_OFFSET * (float)(numCollectibleArtifacts - 1 ) );
+                                      ( ArtifactAndStatsDisplay.LOC_ARTIFACT_OFFSET * ( numCollectibleArtifacts - 1 ) );
                 artifact.transform.localPosition = artifactLoc;
                 artifactGroup.SetArtifact( m_ArtifactList[i], leftSide );
                 leftSide = !leftSide;
@@ -205,7 +205,7 @@ public class ArtifactAndStatsDisplay : MonoBehaviour
         // Converts screen pixels to panel units: scaled by the UI camera size and by 689 /
         // Screen.height, so on a 1378-pixel screen each pixel moves half as far as on the default
         // height.
-        this.mScrollRatio = ArtifactAndStatsDisplay.SCROLL_RATIO_MULTIPLIER * CameraManager.Instance.UICamera.orthographicSize * ( (float)ArtifactAndStatsDisplay.SCREEN_HEIGHT_DEFAULT / (float)Screen.height );
+        this.mScrollRatio = ArtifactAndStatsDisplay.SCROLL_RATIO_MULTIPLIER * CameraManager.Instance.UICamera.orthographicSize * ( (float)ArtifactAndStatsDisplay.SCREEN_HEIGHT_DEFAULT / Screen.height );
     }
 
     public void OnTapUp()

@@ -27,7 +27,7 @@ public class CameraManager : MonoBehaviour
     //======================================================
     void Awake()
     {
-        float screenResizeRatio = (float)Screen.height/(float)Screen.width;
+        float screenResizeRatio = (float)Screen.height/Screen.width;
         
         float cameraSize = this.gameplayCameraInitialSize;
         cameraSize *= screenResizeRatio;

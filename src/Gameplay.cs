@@ -479,7 +479,7 @@ public class Gameplay : MonoBehaviour {
 			Vector3 _pos = mArtMaxDepth.transform.localPosition;
 			// The best-depth marker converts the stored readout depth back to world units, so a
 			// best of 300 sits at y = -100.
-			_pos.y = -(float)mStatMaxTunnelDepth / DEPTH_TO_READOUT_RATIO;
+			_pos.y = -mStatMaxTunnelDepth / DEPTH_TO_READOUT_RATIO;
 			mArtMaxDepth.transform.localPosition = _pos;
 			mLabelDepthBest.text = "BEST " + mStatMaxTunnelDepth.ToString();
 		}else{
