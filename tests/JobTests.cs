@@ -13,7 +13,7 @@ public class JobTests : GameTest
 		"<?xml version=\"1.0\"?><RemoteVariablesContainer><RemoteVariable><RemoteVariableXML><variables1>" + value +
 		"</variables1></RemoteVariableXML></RemoteVariable></RemoteVariablesContainer>";
 
-	[Fact] // job 1
+	[Fact]
 	public void Launch_PlacesThePreloaderCameraAndLoadsTheNextLevels()
 	{
 		Play p = new Play(toTitle: false);
@@ -26,7 +26,7 @@ public class JobTests : GameTest
 		p.Until(() => G != null, 120);
 	}
 
-	[Fact] // job 2
+	[Fact]
 	public void RemoteSettings_FallBackToTheBundledCopy_SaveTheServerCopy_AndPreferItAfterwards()
 	{
 		Play p = new Play();
@@ -44,7 +44,7 @@ public class JobTests : GameTest
 		Assert.Equal(7, RemoteVariables.Instance.variables1);
 	}
 
-	[Fact] // job 3
+	[Fact]
 	public void Title_WipesDataWithoutAVersion_ReadsStatsBack_ShowsTheVersionAndTheTapPromptAfterTwoSeconds()
 	{
 		Play p = new Play(() => PlayerPrefs.SetInt("MaxDepthReached", 300));
@@ -60,7 +60,7 @@ public class JobTests : GameTest
 		Assert.Equal("BEST 300", G.mLabelDepthBest.text);
 	}
 
-	[Fact] // job 4
+	[Fact]
 	public void Tutorial_RunsEveryStepOnTheFirstTap_ThenIsMarkedSeenAndSlidesTheHudIn()
 	{
 		Play p = new Play();
@@ -75,7 +75,7 @@ public class JobTests : GameTest
 		Assert.Contains("LabelDepth (470,710)", p.Shown());
 	}
 
-	[Fact] // job 5
+	[Fact]
 	public void Run_StartsOnATap_FallsAndBrakesWithSpace()
 	{
 		Play p = new Play(Play.SeenTutorial).StartRun();
@@ -94,7 +94,7 @@ public class JobTests : GameTest
 		Assert.Equal(-0.15f, G.mArtElevator.mBrakeTopLeft.transform.localPosition.x);
 	}
 
-	[Fact] // job 6
+	[Fact]
 	public void Blast_StopAtTheBottomDropsTheBomb_WhichBlowsHalfASecondLaterAndDeepensTheShaft()
 	{
 		Play p = new Play(Play.SeenTutorial).StartRun();
@@ -116,7 +116,7 @@ public class JobTests : GameTest
 		Assert.Contains(Play.Children(G.mArtGroundHolder).Select(c => c.GetComponent<TunnelMask>()).Where(m => m != null), m => m.mMask[2].transform.localScale.x > 2f);
 	}
 
-	[Theory] // job 7
+	[Theory]
 	[InlineData(0f, "Small_Bomb", "")]
 	[InlineData(18.5f, "Large_Bomb", "LARGE BOMB")]
 	[InlineData(50f, "Mega_Bomb", "MEGA BOMB")]
@@ -135,7 +135,7 @@ public class JobTests : GameTest
 		Assert.True(G.mArtTimerGoingDown.gameObject.activeSelf);
 	}
 
-	[Fact] // job 8
+	[Fact]
 	public void Death_CrashAtTheBottomSavesStats_ReportsToTheHostPage_AndShowsGameOverAfterOneAndAHalfSeconds()
 	{
 		Play p = new Play(Play.SeenTutorial).StartRun();
@@ -153,7 +153,7 @@ public class JobTests : GameTest
 		Assert.Contains("LabelEndDepth (240,480) \"DEPTH 100\"", p.Shown());
 	}
 
-	[Fact] // job 9
+	[Fact]
 	public void GameOver_ShowsDepthAndBest_AndTheNextTapStartsANewRun()
 	{
 		Play p = new Play(Play.SeenTutorial).ToGameOver();
@@ -167,7 +167,7 @@ public class JobTests : GameTest
 		Assert.DoesNotContain("LabelEndDepth", p.Shown());
 	}
 
-	[Fact] // job 10
+	[Fact]
 	public void HardHat_ABlastNearItCollectsIt_SavesIt_AndShowsTheCollectedPopup()
 	{
 		Play p = new Play(Play.SeenTutorial).StartRun();
@@ -187,7 +187,7 @@ public class JobTests : GameTest
 		Assert.Equal(1, GroundAndArtifactManager.Instance.GetNumberOfCollectedArtifacts());
 	}
 
-	[Fact] // job 11
+	[Fact]
 	public void StatsPanel_OpensWithNumbersAndRows_DragsAndCoasts_AndCloses()
 	{
 		Play p = new Play(() => { Play.SeenTutorial(); PlayerPrefs.SetInt("MaxDepthReached", 250); PlayerPrefs.SetInt("TimesDied", 4); });
@@ -219,7 +219,7 @@ public class JobTests : GameTest
 		Assert.DoesNotContain("TextMaxDepth", p.Shown());
 	}
 
-	[Fact] // job 12
+	[Fact]
 	public void Mute_TogglesSoundAndMusic_IsSaved_AndSwapsTheButtonTexture()
 	{
 		Play p = new Play(Play.SeenTutorial);
@@ -245,7 +245,7 @@ public class JobTests : GameTest
 		return p.ToGameOver();
 	}
 
-	[Fact] // job 13
+	[Fact]
 	public void ClearSavedData_WipesTheStatsAndBringsTheTutorialBack()
 	{
 		Play p = ToGameOverWithOptions(() => { Play.SeenTutorial(); PlayerPrefs.SetInt("TimesDied", 9); });
@@ -258,7 +258,7 @@ public class JobTests : GameTest
 		p.Until(() => p.Output.ToString().Contains("need to start tutorial"), 10);
 	}
 
-	[Fact] // job 14
+	[Fact]
 	public void Options_EachCheckboxAtItsShownPointFlipsOnlyItsBool_AndTheFullScreenTapStaysFree()
 	{
 		Play p = ToGameOverWithOptions(Play.SeenTutorial);
@@ -285,7 +285,7 @@ public class JobTests : GameTest
 		Assert.Equal(killed, Gameplay.mStatMinersKilled);
 	}
 
-	[Fact] // job 15
+	[Fact]
 	public void StoreButtons_TrackTheClickAndOpenTheStoreFromTheHostPage()
 	{
 		Play p = new Play(Play.SeenTutorial).ToGameOver();
@@ -298,7 +298,7 @@ public class JobTests : GameTest
 		Assert.Contains("Host page eval: window.open('https://play.google.com/", output);
 	}
 
-	[Fact] // job 16
+	[Fact]
 	public void Sound_MusicCrossFadesBetweenTwoSources_AndEffectsPlayOnce()
 	{
 		Play p = new Play(Play.SeenTutorial).StartRun();
@@ -326,7 +326,7 @@ public class JobTests : GameTest
 		Assert.Contains("play UI_tap_disabled once", p.Since(mark));
 	}
 
-	[Fact] // job 17
+	[Fact]
 	public void Analytics_SendOneHitPerParameter_AndTimedEventsEndBeforeTheirParameters()
 	{
 		Play p = new Play(Play.SeenTutorial);
@@ -343,7 +343,7 @@ public class JobTests : GameTest
 		}, p.Since(mark).Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.TrimEnd('\r')));
 	}
 
-	[Fact] // job 18
+	[Fact]
 	public void Ads_NoAdIsReadyOnThisBuild_SoTheBannerCallsDoNothingAndNoAdShows()
 	{
 		new Play(Play.SeenTutorial);
@@ -355,7 +355,7 @@ public class JobTests : GameTest
 		Assert.False(called);
 	}
 
-	[Fact] // job 19
+	[Fact]
 	public void Cameras_AreFittedToTheScreen_AndTheViewportCameraToItsCorners()
 	{
 		new Play(Play.SeenTutorial);
@@ -369,7 +369,7 @@ public class JobTests : GameTest
 		Assert.Equal(500f / 720f, viewport.orthographicSize, 4);
 	}
 
-	[Fact] // job 20
+	[Fact]
 	public void Buttons_HoldingABrakeButtonBrakes_AndTheBlastAnimationDestroysItself()
 	{
 		Play p = new Play(Play.SeenTutorial).StartRun();
@@ -386,7 +386,7 @@ public class JobTests : GameTest
 		Assert.True(explosion == null);
 	}
 
-	[Fact] // job 21
+	[Fact]
 	public void LibraryPieces_SortingLayerIsSet_StatsRowsAreTiled_AndArraysJoin()
 	{
 		new Play(() => { Play.SeenTutorial(); PlayerPrefs.SetInt("MaxDepthReached", 50); });
