@@ -177,11 +177,22 @@ public class RuleTests : GameTest
 		SoundController.IsMuteMusic = true;
 		p.Run("wait 1");
 		Assert.Contains("Audio AudioSourceMusic1: stop MusicLoop2", p.Since(mark));
-		SoundMap.getSoundObject(SoundMap.SoundID.MusicLost).DurationMusicFadeInThis = 0.075f;
-		SoundController.IsMuteMusic = false;
-		p.Run("wait 0.5");
-		Assert.Contains("Audio AudioSourceMusic1: play MusicLoop2 (loop)", p.Since(mark));
-		Assert.Equal(0.4f, ((AudioSource)typeof(SoundController).GetField("mSourceMusic1", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).volume, 3);
+		// A fade-in shorter than a few frames must still stop at its target. The catalogue lives for the
+		// whole test run, so the game's own duration is put back.
+		SoundGroup lost = SoundMap.getSoundObject(SoundMap.SoundID.MusicLost);
+		float fadeIn = lost.DurationMusicFadeInThis;
+		lost.DurationMusicFadeInThis = 0.075f;
+		try
+		{
+			SoundController.IsMuteMusic = false;
+			p.Run("wait 0.5");
+			Assert.Contains("Audio AudioSourceMusic1: play MusicLoop2 (loop)", p.Since(mark));
+			Assert.Equal(0.4f, ((AudioSource)typeof(SoundController).GetField("mSourceMusic1", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).volume, 3);
+		}
+		finally
+		{
+			lost.DurationMusicFadeInThis = fadeIn;
+		}
 		Assert.False(SoundController.IsMuteSfx);
 
 		SoundController.VolumeMusic = 0.5f;
